@@ -37,7 +37,7 @@ public class sct_menu : MonoBehaviour
             btn_quit.SetActive(true);
         }
 
-        saveLoadFile data_file = SaveManager.LoadPlay();
+        SaveState data_file = SaveManager.LoadPlay();
 
 
         if (data_file != null)
