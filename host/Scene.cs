@@ -95,14 +95,18 @@ namespace GardHost
             return widget;
         }
 
-        // Puts x_name[i] inside pnl_name[i] (or pnl_name), so that hiding a panel hides what it holds.
+        // Puts x_name[i] inside pnl_name[i] (or pnl_name), and on the score grid each player's widgets [i] and
+        // cells pnl_grid_N[k] inside the player's column pnl_player[i] / pnl_player[N-1], so that hiding a panel hides what it holds.
         static void NestInPanels(GameObject canvas)
         {
             foreach (GameObject widget in canvas.children.ToList())
             {
-                int cut = widget.name.IndexOf('_');
-                if (cut < 0) continue;
-                string panel_name = "pnl" + widget.name.Substring(cut);
+                string name = widget.name;
+                string panel_name = "pnl" + name.Substring(Math.Max(name.IndexOf('_'), 0));
+                if (name.StartsWith("pnl_grid_") && name[9] != 'e')
+                    panel_name = "pnl_player[" + (name[9] - '1') + "]";
+                else if (name.EndsWith("]") && canvas.children.Any(p => p.name == "pnl_player[0]"))
+                    panel_name = "pnl_player" + name.Substring(name.IndexOf('['));
                 GameObject panel = canvas.children.FirstOrDefault(p => p != widget && (p.name == panel_name || p.name == panel_name.Split('[')[0]));
                 if (panel == null) continue;
                 canvas.children.Remove(widget);

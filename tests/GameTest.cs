@@ -32,6 +32,26 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    // From the menu to the board's first turn, with the players' choices given; every roll of a turn gives the
+    // dice set by Dice until the tests set other ones.
+    protected void StartGame(params string[] choices)
+    {
+        Play("menu MenuNewGame");
+        Play(choices);
+        Play("board debug_roll = true", "board nb_debug_roll_turn = 9", "players StartNewPlay");
+    }
+
+    protected void Dice(string dice)
+    {
+        Play("board debug_dices = " + dice);
+    }
+
+    protected static string TextOf(GameObject widget) => widget.GetComponent<UnityEngine.UI.Text>().text;
+
+    protected static bool Clickable(GameObject button) => button.GetComponent<sct_btn_game>().btn_active && button.GetComponent<sct_btn_game>().btn_interact;
+
+    protected int Score(int player) => board.player_score[player, board.player_step[player]];
+
     // A new run of the program on the same data folder.
     protected void Restart()
     {

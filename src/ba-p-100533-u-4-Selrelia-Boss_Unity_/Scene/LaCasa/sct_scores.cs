@@ -309,6 +309,11 @@ public class sct_scores : MonoBehaviour {
 		btn_next.GetComponent<sct_btn_game>().ButtonGameState(true, true, ast_normal); // bouton "suivant" normal
 	}
 
+	// bouton "suivant" du joueur virtuel : lance son choix d'annulation
+	public void GridNextIA(){
+		StartCoroutine(CancelIAChoice());
+	}
+
 	// Processus de clic sur le bouton d'annulation
 	public void ClickBtnCancel(int clicked_score){
 		// Quand bien même cet appel provient du joueur humain
