@@ -238,6 +238,7 @@ public class sct_board : MonoBehaviour
 		play_save.nb_dices_keep								=	nb_dices_keep;
 		play_save.nb_dices_rest								=	nb_dices_rest;
 		play_save.nb_dices_turn								=	nb_dices_turn;
+		play_save.first_roll_turn							=	first_roll_turn;
 		play_save.enter_score								=	enter_score;
 		play_save.gap_new_roll								=	gap_new_roll;
 		play_save.target_score								=	target_score;
@@ -426,6 +427,7 @@ public class sct_board : MonoBehaviour
 			nb_dices_keep									= play_save.nb_dices_keep;
 			nb_dices_rest									= play_save.nb_dices_rest;
 			nb_dices_turn									= play_save.nb_dices_turn;
+			first_roll_turn									= play_save.first_roll_turn;
 			enter_score										= play_save.enter_score;
 			gap_new_roll									= play_save.gap_new_roll;
 			target_score									= play_save.target_score;

@@ -122,6 +122,7 @@ public class SaveState
 	public int nb_dices_keep;
 	public int nb_dices_rest;
 	public int nb_dices_turn;
+	public bool first_roll_turn;
 	
 	public bool new_roll_possible;
 	public bool reroll_possible;

@@ -55,6 +55,7 @@ public class sct_players : MonoBehaviour
         }
         if (enter_pause)
         {
+            cvs_board.SetActive(true);
             cvs_pause.GetComponent<sct_pause>().DisplayPause();
             enter_pause = false;
         }
