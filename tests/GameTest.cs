@@ -46,6 +46,15 @@ public abstract class GameTest : IDisposable
         Play("board debug_dices = " + dice);
     }
 
+    // A human turn of Normal that keeps a 1 (100), re-rolls four dice and stops on 100.
+    protected void StopOn100()
+    {
+        Dice("1 5 3 3 6");
+        Play("board NewRoll", "board ClickDice 0");
+        Dice("0 5 3 3 6");
+        Play("board ButtonReRoll", "board Stop");
+    }
+
     protected static string TextOf(GameObject widget) => widget.GetComponent<UnityEngine.UI.Text>().text;
 
     protected static bool Clickable(GameObject button) => button.GetComponent<sct_btn_game>().btn_active && button.GetComponent<sct_btn_game>().btn_interact;

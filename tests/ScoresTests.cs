@@ -5,15 +5,6 @@ public class ScoresTests : GameTest
 {
     sct_scores scores => scene.Script<sct_scores>("scores");
 
-    // A human turn of Normal that keeps a 1 (100), re-rolls four dice and stops on 100.
-    void StopOn100()
-    {
-        Dice("1 5 3 3 6");
-        Play("board NewRoll", "board ClickDice 0");
-        Dice("0 5 3 3 6");
-        Play("board ButtonReRoll", "board Stop");
-    }
-
     // A turn of Expert that stops on the first roll, keeping its scoring dice: three 1s (1000), and a 5 (1050).
     void StopOnFirstRoll(string dice)
     {
@@ -21,6 +12,24 @@ public class ScoresTests : GameTest
         Play("board NewRoll", "board ClickDice 0", "board ClickDice 1", "board ClickDice 2");
         if (dice.Contains('5')) Play("board ClickDice 3");
         Play("board Stop");
+    }
+
+    [Fact]
+    public void TheGridShowsEveryPlayersScoresWhileTimeStops()
+    {
+        StartGame("players HumanChoice 1");
+        int first = board.current_player;
+        StopOn100();
+        Play("scores DisplayScores");
+        Assert.True(Active("scores"));
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(scores.btn_return_game.activeSelf);
+        Assert.Equal("100", TextOf((first == 0 ? scores.pnl_grid_1 : scores.pnl_grid_2)[1].GetComponent<sct_btn_score>().txt_score));
+        Assert.Equal("Mode : Normal", TextOf(scores.txt_mode));
+        Assert.False(scores.pnl_player[2].activeSelf);
+        Play("scores ReturnGame");
+        Assert.False(Active("scores"));
+        Assert.Equal(1, Time.timeScale);
     }
 
     [Fact]
@@ -68,6 +77,10 @@ public class ScoresTests : GameTest
         Assert.False(Clickable(scores.btn_next));
         Play("scores ClickBtnCancel " + (1 - first));
         Assert.True(Clickable(scores.btn_next));
+        Play("scores ClickBtnCancel " + (1 - first)); // the same score again takes the choice back
+        Assert.False(Clickable(scores.btn_next));
+        Assert.Equal(1, board.player_nb_cancel_turn[first]);
+        Play("scores ClickBtnCancel " + (1 - first));
         Play("scores GridNextTurn");
         Assert.Equal(0, Score(1 - first));
         Assert.False(board.player_in_game[1 - first]);

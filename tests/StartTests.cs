@@ -41,4 +41,31 @@ public class StartTests : GameTest
         Assert.Contains("txt_player_score[0]: Joueur (1) : 0", Screen);
         Assert.Contains("txt_player_score[1]: CPU (2) : 0", Screen);
     }
+
+    [Fact]
+    public void PlayersChoicesAreUpperCasedSavedAndHideThePlayButtonWhenNobodyPlays()
+    {
+        sct_players players = scene.Script<sct_players>("players");
+        Play("menu MenuNewGame", "players ipf_player_name[0] = alice", "players NameChoice 0", "players IAChoice 2", "players DifficultyChoice 1");
+        Assert.Equal("ALICE", players.player_choice_name[0]);
+        Assert.Contains("plh_player_name[0]: ALICE", Screen);
+        Assert.Contains("pnl_player_title[2]: CPU (3)", Screen);
+        Assert.False(players.btn_difficulty[1].GetComponent<sct_btn_game>().btn_interact);
+        Play("players EmptyChoice 0", "players EmptyChoice 1", "players EmptyChoice 2");
+        Assert.False(players.btn_players_play.activeSelf);
+        Play("players HumanChoice 3");
+        Assert.True(players.btn_players_play.activeSelf);
+        Play("players ipf_player_name[3] = bob", "players NameChoice 3", "players PlayersBack");
+        Assert.True(Active("menu"));
+
+        Restart();
+        Play("menu MenuNewGame");
+        players = scene.Script<sct_players>("players");
+        Assert.Equal(new[] { false, false, false, true }, players.player_choice_in_play);
+        Assert.Equal(1, players.difficulty_mode);
+        Play("players StartNewPlay");
+        Assert.True(board.mode_solo);
+        Assert.Equal("BOB", board.player_name[3]);
+        Assert.Equal(500, board.enter_score);
+    }
 }

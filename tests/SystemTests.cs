@@ -140,10 +140,8 @@ public class SystemTests : GameTest
     {
         StartGame("players HumanChoice 1");
         int player = board.current_player;
-        Dice("1 5 3 3 6");
-        Play("board NewRoll", "board ClickDice 0");
-        Dice("0 5 3 3 6");
-        Play("board ButtonReRoll", "board Stop", "board End_Turn");
+        StopOn100();
+        Play("board End_Turn");
         Dice("2 3 4 6 6");
         Play("board NewRoll", "board End_Turn");
         Dice("1 5 3 3 6");
@@ -165,10 +163,7 @@ public class SystemTests : GameTest
     {
         StartGame("players HumanChoice 1");
         int player = board.current_player;
-        Dice("1 5 3 3 6");
-        Play("board NewRoll", "board ClickDice 0");
-        Dice("0 5 3 3 6");
-        Play("board ButtonReRoll", "board Stop");
+        StopOn100();
         Restart();
         Play("menu MenuLoadGame");
         Assert.Equal(100, Score(player));
