@@ -130,9 +130,10 @@ namespace GardHost
                 if (error != null) return error;
                 PlayerLoop.RunFrames();
             }
-            catch (TargetInvocationException e)
+            catch (Exception e)
             {
-                return "error: " + e.InnerException;
+                // as Unity's console: the error is told and the game goes on
+                return "error: " + ((e as TargetInvocationException)?.InnerException ?? e);
             }
             return null;
         }
