@@ -10,14 +10,12 @@ namespace UnityEngine
     public static class PlayerLoop
     {
         static float scaled_time;
-        static int frame;
 
         // Forgets the scene and the engine's state, as a new run of the game would.
         public static void Reset()
         {
             MonoBehaviour.all.Clear();
             scaled_time = 0;
-            frame = 0;
             Time.timeScale = 1;
             Application.quit_requested = false;
         }
@@ -31,7 +29,6 @@ namespace UnityEngine
 
         static bool RunFrame()
         {
-            frame++;
             bool moved = false;
             foreach (MonoBehaviour behaviour in MonoBehaviour.all.ToList())
             {
