@@ -96,7 +96,7 @@ namespace UnityEngine
         }
 
         static Store store;
-        static string store_path;
+        internal static string store_path;
 
         static Store Current()
         {

@@ -18,6 +18,7 @@ namespace UnityEngine
             scaled_time = 0;
             Time.timeScale = 1;
             Application.quit_requested = false;
+            PlayerPrefs.store_path = null;
         }
 
         // Runs frames until nothing more can move: no Start is left to call and no coroutine is due,
