@@ -34,7 +34,15 @@ namespace GardHost
                 Wire(canvas.GetComponent<MonoBehaviour>(), canvas);
                 NestInPanels(canvas);
             }
-            PlayerLoop.RunFrames();
+            try
+            {
+                PlayerLoop.RunFrames();
+            }
+            catch (Exception e)
+            {
+                // as Unity's console: a Start that fails is told and the game goes on
+                Console.Error.WriteLine("error: " + ((e as TargetInvocationException)?.InnerException ?? e));
+            }
         }
 
         public T Script<T>(string screen) => canvases[screen].GetComponent<T>();
@@ -163,6 +171,8 @@ namespace GardHost
                 for (int i = 0; i < items.Length; i++) array.SetValue(Value(field.FieldType.GetElementType(), items[i]), i);
                 field.SetValue(script, array);
             }
+            else if (parts.Length == 2)
+                ((Array)field.GetValue(script)).SetValue(Value(field.FieldType.GetElementType(), text), int.Parse(parts[1]));
             else
                 field.SetValue(script, Value(field.FieldType, text));
             return null;

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -27,6 +28,25 @@ public class BoardTests : GameTest
             Play("board ClickDice " + i);
         }
         Assert.Equal("+ " + score, TextOf(board.txt_guard_add));
+    }
+
+    // A lone 1 or 5 is marked a column (3), one that can stand for a die of the combination, only when the
+    // combination holds its value; the assisted keep rests on it when a column die is dropped.
+    [Fact]
+    public void ALoneOneOrFiveIsAColumnOnlyWhenTheCombinationHoldsItsValue()
+    {
+        StartGame("players HumanChoice 1");
+        Dice("1 2 2 2 5");
+        Play("board NewRoll");
+        Assert.Equal(new[] { 4, 4, 4, 1, 1 }, board.arr_dices_keep.Select(d => d.GetComponent<sct_dice>().dice_in_combi));
+
+        Restart();
+        StartGame("players HumanChoice 1");
+        Dice("1 3 4 5 6");
+        Play("board NewRoll", "board ClickDice 0", "board ClickDice 4");
+        Assert.Equal("+ 600", TextOf(board.txt_guard_add));
+        Play("board ClickDice 2"); // dropping the straight's 5 drops the straight, the lone 1 stays
+        Assert.Equal("+ 100", TextOf(board.txt_guard_add));
     }
 
     [Fact]

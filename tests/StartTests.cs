@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,6 +14,11 @@ public class StartTests : GameTest
         Assert.True(menu.btn_quit.activeSelf);
         Assert.False(menu.btn_load.GetComponent<Button>().interactable);
         Assert.Contains("[btn_load] (off)", Screen);
+
+        // a save file cut short, as by a stop while saving: the game still starts on its menu
+        File.WriteAllText(Path.Combine(data_folder, "savestate" + Application.version + ".dat"), "cut");
+        Restart();
+        Assert.True(Active("menu"));
     }
 
     [Fact]

@@ -2652,9 +2652,9 @@ public class sct_board : MonoBehaviour
 		{
 			roll_guard[nb_dices_used] = roll_sort[i];
 			dice_combi[nb_dices_used] = 1;
-			for (int j = 0; j < 5; j++)
+			for (int j = 0; j < nb_dices_used; j++)
 			{
-				if (roll_guard[i] == 1)
+				if (roll_guard[j] == 1)
 				{
 					dice_combi[nb_dices_used] = 3;
 				}
@@ -2667,9 +2667,9 @@ public class sct_board : MonoBehaviour
 		{
 			roll_guard[nb_dices_used] = roll_sort[i];
 			dice_combi[nb_dices_used] = 1;
-			for (int j = 0; j < 5; j++)
+			for (int j = 0; j < nb_dices_used; j++)
 			{
-				if (roll_guard[i] == 5)
+				if (roll_guard[j] == 5)
 				{
 					dice_combi[nb_dices_used] = 3;
 				}

@@ -53,7 +53,7 @@ public class SaveManager
 		{
 			BinaryFormatter binaryFormatter = new BinaryFormatter();
 			binaryFormatter.Binder = new SaveStateBinder();
-			FileStream file = File.Open (Application.persistentDataPath + "/" + file_savestate, FileMode.Open);
+			using FileStream file = File.Open (Application.persistentDataPath + "/" + file_savestate, FileMode.Open);
 			SaveState state = (SaveState)binaryFormatter.Deserialize(file);
 			file.Close();
 	

@@ -86,6 +86,7 @@ public class sct_scores : MonoBehaviour {
 		btn_return_game.SetActive(false); // Masque le bouton "retour au jeu"
 
 		// désactive tous les boutons
+		btn_next.GetComponent<sct_btn_game>().ButtonGameState(false, false, ast_empty);
 		btn_end_turn_score.GetComponent<sct_btn_game>().ButtonGameState(false, false, ast_empty);
 		btn_next_IA.GetComponent<sct_btn_game>().ButtonGameState(false, false, ast_empty);
 
@@ -112,7 +113,7 @@ public class sct_scores : MonoBehaviour {
 			if((i != cvs_board.GetComponent<sct_board>().current_player) && (i != j) && cvs_board.GetComponent<sct_board>().player_in_play[i] &&cvs_board.GetComponent<sct_board>().player_step[i] > 0 &&
 			cvs_board.GetComponent<sct_board>().player_score[i, cvs_board.GetComponent<sct_board>().player_step[i]] ==
 			cvs_board.GetComponent<sct_board>().player_score[j, cvs_board.GetComponent<sct_board>().player_step[j]]
-			 && cvs_board.GetComponent<sct_board>().player_in_play[i]){ // si deux joueurs ont le même score
+			 && cvs_board.GetComponent<sct_board>().player_in_play[j]){ // si deux joueurs ont le même score
 				
 				cancel_list[i] = true; // le score doit être annulé
 				switch(i){
@@ -522,7 +523,7 @@ public class sct_scores : MonoBehaviour {
 		for(int j=0; j < cvs_board.GetComponent<sct_board>().nb_players_max; j++){
 			if((i != cvs_board.GetComponent<sct_board>().current_player) && (i != j) && cvs_board.GetComponent<sct_board>().player_in_play[i] && cvs_board.GetComponent<sct_board>().player_step[i] > 0 &&
 			cvs_board.GetComponent<sct_board>().player_score[i, cvs_board.GetComponent<sct_board>().player_step[i]] ==
-			cvs_board.GetComponent<sct_board>().player_score[j, cvs_board.GetComponent<sct_board>().player_step[j]]
+			cvs_board.GetComponent<sct_board>().player_score[j, cvs_board.GetComponent<sct_board>().player_step[j]] && cvs_board.GetComponent<sct_board>().player_in_play[j]
 			){ // si deux joueurs ont le même score, même cas que avec CancelGrid(), si on peut annuler ce que l'on avait fait au tour précédent, on doit annuler le dernier score
 				equal_rest = true; // il y a égalité à résoudre
 			}
