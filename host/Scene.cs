@@ -41,7 +41,7 @@ namespace GardHost
             catch (Exception e)
             {
                 // as Unity's console: a Start that fails is told and the game goes on
-                Console.Error.WriteLine("error: " + ((e as TargetInvocationException)?.InnerException ?? e));
+                Console.Error.WriteLine(Told(e));
             }
         }
 
@@ -141,10 +141,13 @@ namespace GardHost
             catch (Exception e)
             {
                 // as Unity's console: the error is told and the game goes on
-                return "error: " + ((e as TargetInvocationException)?.InnerException ?? e);
+                return Told(e);
             }
             return null;
         }
+
+        // An error as Unity's console tells it: the script's own exception, not the invocation around it.
+        static string Told(Exception e) => "error: " + ((e as TargetInvocationException)?.InnerException ?? e);
 
         static string Click(MonoBehaviour script, string method_name, string[] args)
         {
