@@ -367,8 +367,7 @@ public class sct_board : MonoBehaviour
 		NewTurnDisplay();
 
 		load_game =  true;
-		SaveState play_save	= new SaveState();
-		play_save = SaveManager.LoadPlay();
+		SaveState play_save	= SaveManager.LoadPlay();
 
 		if (play_save == null)
 		{
@@ -841,14 +840,9 @@ public class sct_board : MonoBehaviour
 		{
 			if (load_game == false)
 			{
-				int solo = 0;
 				do
 				{
-					solo = Random.Range (0, nb_players_max);
-				} while (player_in_play[solo] == false);
-				do
-				{
-					current_player = solo;
+					current_player = Random.Range (0, nb_players_max);
 				} while (player_in_play[current_player] == false);
 				play_step									= 1; // Je suis en gestion nouveau tour
 				SaveGame();
