@@ -2080,31 +2080,31 @@ public class sct_board : MonoBehaviour
 		}
 		nb_dices_keep = count_guarded;
 		// si j'ai deguardé le compte de des reste le même
-		int count_guarded2 = 0;
-		int count_no_active = 0;
-		int count_guarded3 = 0;
+		int count_guardable = 0;
+		int count_unguarded = 0;
+		int count_guard_interact = 0;
 		for (int i = 0; i < 5; i++)
 		{
 			if(arr_dices_keep[i].GetComponent<sct_dice>().dice_value != 0)
 			{
-				count_guarded2++;
+				count_guardable++;
 			}
 			if(arr_dices_play[i].GetComponent<sct_dice>().dice_interact == true)
 			{
-				count_no_active++;
+				count_unguarded++;
 			}
 			if(arr_dices_keep[i].GetComponent<sct_dice>().dice_interact == true)
 			{
-				count_guarded3++;
+				count_guard_interact++;
 			}
 		}
 		img_arrow_reroll.GetComponent<Image>().enabled = true;
 		img_arrow_guard.GetComponent<Image>().enabled = true;
-		if(count_guarded == count_guarded2 || count_no_active == 0)
+		if(count_guarded == count_guardable || count_unguarded == 0)
 		{
 			img_arrow_guard.GetComponent<Image>().enabled = false;
 		}
-		if(count_guarded == 0 || count_guarded3 == 0)
+		if(count_guarded == 0 || count_guard_interact == 0)
 		{
 			img_arrow_reroll.GetComponent<Image>().enabled = false;
 		}
@@ -2115,7 +2115,7 @@ public class sct_board : MonoBehaviour
 		{
 			if(btn_new_roll.GetComponent<sct_btn_game>().btn_active == true)
 			{
-				if(count_guarded == count_guarded2)
+				if(count_guarded == count_guardable)
 				{
 					btn_new_roll.GetComponent<sct_btn_game>().ButtonGameState(true,true,ast_hot);
 				}
@@ -2137,7 +2137,7 @@ public class sct_board : MonoBehaviour
 			}
 			if(btn_stop.GetComponent<sct_btn_game>().btn_active == true)
 			{
-				if ((count_guarded == 0 && stop_empty_board == true) || (count_guarded == count_guarded2 && stop_add_full_board == true) || (stop_free_mode == true && score_combi != 0) || (stop_free_mode == true && count_guarded == 0 && current_score > player_score[current_player,player_step[current_player]]))
+				if ((count_guarded == 0 && stop_empty_board == true) || (count_guarded == count_guardable && stop_add_full_board == true) || (stop_free_mode == true && score_combi != 0) || (stop_free_mode == true && count_guarded == 0 && current_score > player_score[current_player,player_step[current_player]]))
 				{
 					btn_stop.GetComponent<sct_btn_game>().ButtonGameState(true,true,ast_normal);
 				}
