@@ -239,13 +239,13 @@ public class sct_scores : MonoBehaviour {
 		
 		btn_next_IA.GetComponent<sct_btn_game>().ButtonGameState(false, false, ast_empty);
 
-		int tmp_test = 0;
-		int rnd_max = -1 ;
+		int score_max = 0;
+		int cancel_player = -1 ;
 		// recherche de la valeur scoreMax
 		for(int i=0; i < cvs_board.GetComponent<sct_board>().nb_players_max; i++){
-			if(cancel_list_temp[i] && cvs_board.GetComponent<sct_board>().player_score[i, cvs_board.GetComponent<sct_board>().player_step[i]] > tmp_test){
-				tmp_test = cvs_board.GetComponent<sct_board>().player_score[i, cvs_board.GetComponent<sct_board>().player_step[i]];
-				rnd_max = i;
+			if(cancel_list_temp[i] && cvs_board.GetComponent<sct_board>().player_score[i, cvs_board.GetComponent<sct_board>().player_step[i]] > score_max){
+				score_max = cvs_board.GetComponent<sct_board>().player_score[i, cvs_board.GetComponent<sct_board>().player_step[i]];
+				cancel_player = i;
 			}
 		}
 		
@@ -269,11 +269,11 @@ public class sct_scores : MonoBehaviour {
 		}
 		
 		// sauvegarde le choix final de cancel du joueur
-		cancel_list[rnd_max] = true;
-		switch(rnd_max){
+		cancel_list[cancel_player] = true;
+		switch(cancel_player){
 			case 0: 
 				for(int j=0; j<10; j++){
-					if(pnl_grid_1[j].GetComponent<sct_btn_score>().btn_step == cvs_board.GetComponent<sct_board>().player_step[rnd_max]){
+					if(pnl_grid_1[j].GetComponent<sct_btn_score>().btn_step == cvs_board.GetComponent<sct_board>().player_step[cancel_player]){
 						pnl_grid_1[j].GetComponent<sct_btn_score>().BtnScoreAnimation(ast_hot);
 						pnl_grid_1[j].GetComponent<sct_btn_score>().BtnScoreCancel(true);
 					}
@@ -281,7 +281,7 @@ public class sct_scores : MonoBehaviour {
 				break;
 			case 1: 
 				for(int j=0; j<10; j++){
-					if(pnl_grid_2[j].GetComponent<sct_btn_score>().btn_step == cvs_board.GetComponent<sct_board>().player_step[rnd_max]){
+					if(pnl_grid_2[j].GetComponent<sct_btn_score>().btn_step == cvs_board.GetComponent<sct_board>().player_step[cancel_player]){
 						pnl_grid_2[j].GetComponent<sct_btn_score>().BtnScoreAnimation(ast_hot);
 						pnl_grid_2[j].GetComponent<sct_btn_score>().BtnScoreCancel(true);
 					}
@@ -289,7 +289,7 @@ public class sct_scores : MonoBehaviour {
 				break;
 			case 2: 
 				for(int j=0; j<10; j++){
-					if(pnl_grid_3[j].GetComponent<sct_btn_score>().btn_step == cvs_board.GetComponent<sct_board>().player_step[rnd_max]){
+					if(pnl_grid_3[j].GetComponent<sct_btn_score>().btn_step == cvs_board.GetComponent<sct_board>().player_step[cancel_player]){
 						pnl_grid_3[j].GetComponent<sct_btn_score>().BtnScoreAnimation(ast_hot);
 						pnl_grid_3[j].GetComponent<sct_btn_score>().BtnScoreCancel(true);
 					}
@@ -297,7 +297,7 @@ public class sct_scores : MonoBehaviour {
 				break;
 			case 3: 
 				for(int j=0; j<10; j++){
-					if(pnl_grid_4[j].GetComponent<sct_btn_score>().btn_step == cvs_board.GetComponent<sct_board>().player_step[rnd_max]){
+					if(pnl_grid_4[j].GetComponent<sct_btn_score>().btn_step == cvs_board.GetComponent<sct_board>().player_step[cancel_player]){
 						pnl_grid_4[j].GetComponent<sct_btn_score>().BtnScoreAnimation(ast_hot);
 						pnl_grid_4[j].GetComponent<sct_btn_score>().BtnScoreCancel(true);
 					}
