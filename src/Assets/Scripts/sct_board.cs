@@ -1097,7 +1097,7 @@ public class sct_board : MonoBehaviour
 			j = 0;
 			for (int i = 0; i < 5; i++)
 			{
-				if (roll_temp[i] != 0 && nb_dices_guard_used < 5 && nb_dices_rest < 5)
+				if (roll_temp[i] != 0 && nb_dices_guard_used < 5 && nb_dices_rest < nb_dices_turn_max)
 				{
 					dices_guard_used[j]							= roll_temp[i];
 					j++;
@@ -1106,7 +1106,7 @@ public class sct_board : MonoBehaviour
 				roll[i] = 0;
 				roll_temp[i] = 0;
 				//Preparation des dés non utilisé pour le prochain roll
-				if(nb_dices_rest == 5 || arr_dices_play[i].GetComponent<sct_dice>().dice_active == true)
+				if(nb_dices_rest == nb_dices_turn_max || arr_dices_play[i].GetComponent<sct_dice>().dice_active == true)
 				{
 					dice_reroll[i] = true;
 				}
